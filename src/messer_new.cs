@@ -1,0 +1,113 @@
+using System;
+using Boo.Lang.Runtime;
+using Boo.Lang;
+using UnityEngine;
+using UnityScript;
+using UnityScript.Lang;
+
+[Serializable]
+public class messer_new : MonoBehaviour
+{
+	public System.Boolean aktiv = true;
+	public System.Boolean wurf;
+	public Vector3 klick_point;
+	public Ray ray;
+	public Transform cam;
+	public object messer_choose;
+	public AudioClip luft;
+	[NonSerialized]
+	public  static   System.Boolean  daneben = false;
+	public virtual void  Start (  )
+	{
+		messer_choose = PlayerPrefs.GetString("messer_choose", "messer1");
+	}
+	public virtual void  create_messer (  )
+	{
+		var template = GameObject.Find("def_messer");
+		var messer = UnityEngine.Object.Instantiate(template) as GameObject;
+		messer.transform.position = new Vector3((float)-0.8080147, 14.26954f, (float)0.5051695);
+		if ( RuntimeServices.EqualityOperator(messer_choose, "messer1") )
+		{
+			messer.transform.eulerAngles = new Vector3((float)0, (float)270, (float)0);
+		}
+		else
+		{
+			messer.transform.eulerAngles = new Vector3((float)0, (float)90, (float)0);
+		}
+		messer.name = "messer";
+		var script = (messer_new)(object)messer.GetComponent(typeof(messer_new));
+		script.aktiv = true;
+	}
+	public virtual void  Update (  )
+	{
+		var isTrue = true;
+		if ( holder.play == isTrue && aktiv == isTrue  )
+		{
+			if ( Input.GetMouseButtonDown(0) )
+			{
+				ray = Camera.main.ScreenPointToRay(Input.mousePosition);
+				klick_point = ray.origin + ray.direction * ( float )20;
+				klick_point = new Vector3(klick_point.x, klick_point.y, klick_point.z);
+				audio.PlayOneShot(luft);
+				wurf = true;
+			}
+			GameObject messer = null;
+			GameObject zielscheibe = null;
+			if ( wurf == isTrue  )
+			{
+				var x = Mathf.Lerp(cam.position.x, transform.position.x, Time.deltaTime * 5);
+				var z1 = cam.position;
+				z1.x = x;
+				cam.position = z1;
+				var y = Mathf.Lerp(cam.position.y, transform.position.y + 3, Time.deltaTime * 5);
+				var z4 = cam.position;
+				z4.y = y;
+				cam.position = z4;
+				var z = Mathf.Lerp(cam.position.z, transform.position.z, Time.deltaTime * 5);
+				var z7 = cam.position;
+				z7.z = z;
+				cam.position = z7;
+				if ( transform.position.y > 1.5f )
+				{
+					transform.position = Vector3.MoveTowards(transform.position, klick_point, 15 * Time.deltaTime);
+					if ( RuntimeServices.EqualityOperator(messer_choose, "messer1") )
+					{
+						transform.Rotate(new Vector3((float)0, (float)0, 520 * Time.deltaTime));
+					}
+					else
+					{
+						transform.Rotate(new Vector3((float)0, (float)0, -520 * Time.deltaTime));
+					}
+				}
+				else
+				{
+					messer = null;
+					messer = GameObject.Find("zielscheibe");
+					transform.parent = messer.transform;
+					wurf = false;
+					create_messer();
+					holder.messer--;
+					Destroy(this);
+				}
+			}
+			else
+			{
+				cam.position = Vector3.MoveTowards(cam.position, new Vector3((float)0, (float)17, (float)0), 8 * Time.deltaTime);
+			}
+			if ( daneben == isTrue  )
+			{
+				wurf = false;
+				create_messer();
+				holder.messer--;
+				cam.position = Vector3.MoveTowards(cam.position, new Vector3((float)0, (float)17, (float)0), 8 * Time.deltaTime);
+				daneben = false;
+				zielscheibe = null;
+				zielscheibe = GameObject.Find("messer_daneben");
+				UnityEngine.Object.Destroy(zielscheibe);
+			}
+		}
+	}
+	public virtual void  Main (  )
+	{
+	}
+}
