@@ -49,6 +49,7 @@ public class menu_gui : MonoBehaviour
 			if ( GUI.Button(new Rect(Screen.width / 2 - 0.3f * (float)Screen.width, Screen.height / 2 - 0.4f * (float)Screen.height, 0.6f * (float)Screen.width, 0.2f * (float)Screen.height), "New Game", button_style) )
 			{
 				holder.points = 0;
+				holder.lvl_points = 0;
 				holder.play = true;
 				holder.level = 1;
 				holder.rotate_speed = 25;
