@@ -1,4 +1,5 @@
 using System.Net;
+using System.Reflection;
 using System.Net.Sockets;
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -43,7 +44,10 @@ public class GameTests
     [Fact]
     public void NewGameStartsLevelOneWithFiveKnives()
     {
-        var game = Play("press New Game")[1];
+        var screens = Play("press New Game");
+        Assert.Contains("Error downloading: ", screens[0]);
+        Assert.Contains("button: New Game", screens[0]);
+        var game = screens[1];
         Assert.Contains("label: Level: 1\nlabel: Points: 0\nlabel: Level Points: 0\n", game);
         Assert.Equal(5, Count(game, "texture: messer_tex"));
     }
@@ -99,6 +103,7 @@ public class GameTests
     {
         var screens = Play([.. LevelOne, "press Next Level", "click 360 240", "press New Game"]);
         Assert.Contains("Gameover", screens[13]);
+        Assert.Contains("Error uploading: ", screens[14]);
         Assert.Equal("Player,50", PlayerPrefs.GetString("scores"));
         Assert.Contains("label: Level: 1\nlabel: Points: 0\nlabel: Level Points: 0\n", screens[14]);
 
@@ -107,6 +112,33 @@ public class GameTests
         Assert.Equal("Player,50", PlayerPrefs.GetString("scores"));
         Assert.Contains("button: Highscore", screens[5]);
         Assert.Contains("label: Level Points: 0\n", screens[6]);
+    }
+
+    [Fact]
+    public void GlobalHighscoreShowsTheUploadedScoresRanked()
+    {
+        var port = FreePort();
+        var server = Assembly.Load("ScoreServer").EntryPoint;
+        new Thread(() => server.Invoke(null, [new[] { "--urls", "http://127.0.0.1:" + port }])) { IsBackground = true }.Start();
+        for (var tries = 0; !Listening(port) && tries < 100; tries++) Thread.Sleep(100);
+        HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + port);
+        var output = string.Join("\n\n", Play([.. LevelOne, "press Next Level", "click 360 240", "press New Game",
+            "click 400 300", "", "click 400 300", "", "click 400 300", "", "click 400 300", "", "click 600 300", "",
+            "press Next Level", "click 360 240", "press Back", "press Highscore"]));
+        Assert.Contains("toggle on: Global\nlabel: 1. Player  50\n2. Player  40\n", output);
+    }
+
+    static bool Listening(int port)
+    {
+        try
+        {
+            using var client = new TcpClient("127.0.0.1", port);
+            return true;
+        }
+        catch (SocketException)
+        {
+            return false;
+        }
     }
 
     [Fact]
