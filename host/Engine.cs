@@ -96,8 +96,8 @@ public static class Engine
                 if (a.GetComponent(typeof(Rigidbody)) == null && b.GetComponent(typeof(Rigidbody)) == null || !Overlap(a, b)) continue;
                 now.Add((a, b));
                 if (touching.Contains((a, b))) continue;
-                foreach (var script in a.components.OfType<MonoBehaviour>().ToList()) Call(script, "OnCollisionEnter", new Collision { gameObject = b });
-                foreach (var script in b.components.OfType<MonoBehaviour>().ToList()) Call(script, "OnCollisionEnter", new Collision { gameObject = a });
+                foreach (var (self, other) in new[] { (a, b), (b, a) })
+                    foreach (var script in self.components.OfType<MonoBehaviour>().ToList()) Call(script, "OnCollisionEnter", new Collision { gameObject = other });
             }
         touching = now;
     }
