@@ -65,7 +65,7 @@ public class gui : MonoBehaviour
 	{
 		if ( holder.points > 0  )
 		{
-			var player_name = PlayerPrefs.GetString("player_name", "Player");
+			var player_name = PlayerPrefs.GetString("player_name", "Player").Replace(",", " ").Replace(";", " ");
 			string scores = PlayerPrefs.GetString("scores");
 			var ad_scores = new UnityScript.Lang.Array(1);
 			ad_scores[0] = player_name;

@@ -43,7 +43,7 @@ public class messer_new : MonoBehaviour
 		var isTrue = true;
 		if ( holder.play == isTrue && aktiv == isTrue  )
 		{
-			if ( Input.GetMouseButtonDown(0) )
+			if ( Input.GetMouseButtonDown(0) && !wurf )
 			{
 				ray = Camera.main.ScreenPointToRay(Input.mousePosition);
 				klick_point = ray.origin + ray.direction * ( float )20;

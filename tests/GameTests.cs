@@ -63,6 +63,16 @@ public class GameTests
         Assert.NotEqual("", StuckKnife(screens[2]));
         Assert.NotEqual("", StuckKnife(screens[3]));
         Assert.NotEqual(StuckKnife(screens[2]), StuckKnife(screens[3]));
+
+        // A second click while the knife flies keeps its course.
+        Play("press New Game");
+        var knife = (messer_new)GameObject.Find("messer").GetComponent(typeof(messer_new));
+        Input.mouseDown = true;
+        knife.Update();
+        var target = knife.klick_point;
+        Input.mousePosition = new Vector3(600, 300, 0);
+        knife.Update();
+        Assert.Equal(target, knife.klick_point);
     }
 
     [Fact]
@@ -122,10 +132,12 @@ public class GameTests
         new Thread(() => server.Invoke(null, [new[] { "--urls", "http://127.0.0.1:" + port }])) { IsBackground = true }.Start();
         for (var tries = 0; !Listening(port) && tries < 100; tries++) Thread.Sleep(100);
         HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + port);
+        PlayerPrefs.SetString("player_name", "An;Bo,Cy");
         var output = string.Join("\n\n", Play([.. LevelOne, "press Next Level", "click 360 240", "press New Game",
             "click 400 300", "", "click 400 300", "", "click 400 300", "", "click 400 300", "", "click 600 300", "",
-            "press Next Level", "click 360 240", "press Back", "press Highscore"]));
-        Assert.Contains("toggle on: Global\nlabel: 1. Player  50\n2. Player  40\n", output);
+            "press Next Level", "click 360 240", "press Back", "press Highscore", "press Local"]));
+        Assert.Contains("toggle on: Global\nlabel: 1. An Bo Cy  50\n2. An Bo Cy  40\n", output);
+        Assert.Contains("toggle on: Local\nlabel: 1. An Bo Cy  50\n2. An Bo Cy  40\n", output);
     }
 
     static bool Listening(int port)
