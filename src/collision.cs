@@ -61,7 +61,7 @@ public class collision : MonoBehaviour
 			{
 				messer_new.daneben = true;
 				coll.gameObject.name = "messer_daneben";
-				cam.position = Vector3.MoveTowards(cam.position, new Vector3(( float )0, ( float )17, ( float )0), 8 * Time.deltaTime);
+				cam.position = Vector3.MoveTowards(cam.position, new Vector3(0, 17, 0), 8 * Time.deltaTime);
 			}
 			else
 			{

@@ -38,15 +38,15 @@ public class gui : MonoBehaviour
 		{
 			obj = GameObject.Find("messer2");
 			obj.name = "messer";
-			var script = (messer_new)(object)obj.GetComponent(typeof(messer_new));
+			var script = (messer_new)obj.GetComponent(typeof(messer_new));
 			script.aktiv = true;
-			obj.transform.position = new Vector3((float)-0.8080147, 14.26954f, (float)0.5051695);
+			obj.transform.position = new Vector3(-0.8080147f, 14.26954f, 0.5051695f);
 			obj.transform.eulerAngles = new Vector3(0, 90, 0);
 			obj = GameObject.Find("def_messer2");
 			obj.name = "def_messer";
 			obj = GameObject.Find("messer1");
-			obj.transform.position = new Vector3((float)-0.8080147, 18.26954f, (float)0.5051695);
-			script = (messer_new)(object)obj.GetComponent(typeof(messer_new));
+			obj.transform.position = new Vector3(-0.8080147f, 18.26954f, 0.5051695f);
+			script = (messer_new)obj.GetComponent(typeof(messer_new));
 			script.aktiv = false;
 			obj.renderer.enabled = false;
 			obj = GameObject.Find("def_messer1");
@@ -97,23 +97,23 @@ public class gui : MonoBehaviour
 	public virtual void  OnGUI (  )
 	{
 		var isTrue = true;
-		GUI.Label(new Rect((float)Screen.width * 0.02f, (float)Screen.height * 0.01f, ( float )500, ( float )100), "<color=white><size=" + Screen.height * 0.04f + ">Level: " + holder.level + "</size></color>");
-		GUI.Label(new Rect((float)Screen.width * 0.02f, (float)Screen.height * 0.05f, ( float )500, ( float )100), "<color=white><size=" + Screen.height * 0.06f + ">Points: " + holder.points + "</size></color>");
-		GUI.Label(new Rect((float)Screen.width * 0.02f, (float)Screen.height * 0.1f, ( float )500, ( float )100), "<color=white><size=" + Screen.height * 0.04f + ">Level Points: " + holder.lvl_points + "</size></color>");
+		GUI.Label(new Rect((float)Screen.width * 0.02f, (float)Screen.height * 0.01f, 500, 100), "<color=white><size=" + Screen.height * 0.04f + ">Level: " + holder.level + "</size></color>");
+		GUI.Label(new Rect((float)Screen.width * 0.02f, (float)Screen.height * 0.05f, 500, 100), "<color=white><size=" + Screen.height * 0.06f + ">Points: " + holder.points + "</size></color>");
+		GUI.Label(new Rect((float)Screen.width * 0.02f, (float)Screen.height * 0.1f, 500, 100), "<color=white><size=" + Screen.height * 0.04f + ">Level Points: " + holder.lvl_points + "</size></color>");
 		var i = 0;
 		while(i < holder.messer + 1)
 		{
-			GUI.DrawTexture(new Rect((float)Screen.width - (float)Screen.width * 0.1f * i, ( float )5, (float)Screen.width * 0.075f, (float)Screen.height * 0.15f), messer_tex, ScaleMode.StretchToFill, true, ( float )0);
+			GUI.DrawTexture(new Rect((float)Screen.width - (float)Screen.width * 0.1f * i, 5, (float)Screen.width * 0.075f, (float)Screen.height * 0.15f), messer_tex, ScaleMode.StretchToFill, true, 0);
 			i++;
 		}
 		if ( gameover == isTrue  )
 		{
 			holder.play = false;
 			gameover_style.fontSize = ( int )(0.13f * Screen.height);
-			GUI.Label(new Rect(Screen.width / 2 - 0.3f * (float)Screen.width, Screen.height / 2 - 0.25f * (float)Screen.height, 0.6f * (float)Screen.width, 0.2f * (float)Screen.height), string.Empty + "Gameover", gameover_style);
+			GUI.Label(new Rect(Screen.width / 2 - 0.3f * (float)Screen.width, Screen.height / 2 - 0.25f * (float)Screen.height, 0.6f * (float)Screen.width, 0.2f * (float)Screen.height), "Gameover", gameover_style);
 			gameover_style.fontSize = ( int )(0.07f * Screen.height);
-			GUI.Label(new Rect(Screen.width / 2 - 0.3f * (float)Screen.width, Screen.height / 2 - 0.1f * (float)Screen.height, 0.6f * (float)Screen.width, 0.2f * (float)Screen.height), string.Empty + "You kill the Girl!", gameover_style);
-			if ( GUI.Button(new Rect(Screen.width / 2 - 0.3f * (float)Screen.width, Screen.height / 2 + ( float )0 * (float)Screen.height, 0.6f * (float)Screen.width, 0.2f * (float)Screen.height), "New Game", button_style) )
+			GUI.Label(new Rect(Screen.width / 2 - 0.3f * (float)Screen.width, Screen.height / 2 - 0.1f * (float)Screen.height, 0.6f * (float)Screen.width, 0.2f * (float)Screen.height), "You kill the Girl!", gameover_style);
+			if ( GUI.Button(new Rect(Screen.width / 2 - 0.3f * (float)Screen.width, Screen.height / 2 + 0 * (float)Screen.height, 0.6f * (float)Screen.width, 0.2f * (float)Screen.height), "New Game", button_style) )
 			{
 				StartCoroutine(save_points());
 				holder.messer = 5;
@@ -145,7 +145,7 @@ public class gui : MonoBehaviour
 			if ( !audio.isPlaying )
 			{
 				audio.clip = applaus;
-				audio.volume = ( float )1;
+				audio.volume = 1;
 				audio.Play();
 			}
 			GUI.Label(new Rect(Screen.width / 2 - 0.45f * (float)Screen.width, Screen.height / 2 - 0.3f * (float)Screen.height, 0.9f * (float)Screen.width, 0.2f * (float)Screen.height), "Points: " + holder.lvl_points + "x" + holder.level + "\n=" + holder.lvl_points * holder.level, punkte_style);

@@ -61,7 +61,7 @@ public class menu_gui : MonoBehaviour
 				hauptmenu = false;
 				highscore = true;
 			}
-			if ( GUI.Button(new Rect(Screen.width / 2 - 0.3f * (float)Screen.width, Screen.height / 2 + ( float )0 * (float)Screen.height, 0.6f * (float)Screen.width, 0.15f * (float)Screen.height), "Settings", button_style) )
+			if ( GUI.Button(new Rect(Screen.width / 2 - 0.3f * (float)Screen.width, Screen.height / 2 + 0 * (float)Screen.height, 0.6f * (float)Screen.width, 0.15f * (float)Screen.height), "Settings", button_style) )
 			{
 				hauptmenu = false;
 				settings = true;
@@ -74,7 +74,7 @@ public class menu_gui : MonoBehaviour
 		if ( settings == isTrue  )
 		{
 			GUI.Label(new Rect((float)Screen.width * 0.02f, (float)Screen.height * 0.01f, ( float )Screen.width, (float)Screen.height * 0.1f), "Name", label_style);
-			player_name = GUI.TextField(new Rect(Screen.width / 2 - 0.35f * (float)Screen.width, (float)Screen.height * 0.1f, 0.7f * (float)Screen.width, 0.08f * (float)Screen.height), player_name, ( int )10, textbox_style);
+			player_name = GUI.TextField(new Rect(Screen.width / 2 - 0.35f * (float)Screen.width, (float)Screen.height * 0.1f, 0.7f * (float)Screen.width, 0.08f * (float)Screen.height), player_name, 10, textbox_style);
 			GUI.Label(new Rect((float)Screen.width * 0.02f, (float)Screen.height * 0.2f, ( float )Screen.width, (float)Screen.height * 0.1f), "Weapon", label_style);
 			GameObject messer1 = null;
 			GameObject messer2 = null;
@@ -143,7 +143,7 @@ public class menu_gui : MonoBehaviour
 				while((scorelist_down.Count - 1) > i)
 				{
 					rank++;
-					whole_txt = string.Empty + whole_txt + rank + ". " + scorelist_down[i] + "  " + scorelist_down[i + 1] + "\n";
+					whole_txt = whole_txt + rank + ". " + scorelist_down[i] + "  " + scorelist_down[i + 1] + "\n";
 					i += 2;
 				}
 				GUI.Label(new Rect(Screen.width / 2 - (float)Screen.width * 0.4f, (float)Screen.height * 0.1f, (float)Screen.width * 0.8f, (float)Screen.height * 0.65f), whole_txt, content_style);
@@ -199,8 +199,8 @@ public class menu_gui : MonoBehaviour
 	{
 		var parts = a.Split(new string[]{","}, System.StringSplitOptions.None);
 		var parts2 = b.Split(new string[]{","}, System.StringSplitOptions.None);
-		var a1 = UnityBuiltins.parseInt(( ( string )(parts[1]) ) );
-		var b1 = UnityBuiltins.parseInt(( ( string )(parts2[1]) ) );
+		var a1 = UnityBuiltins.parseInt(parts[1]);
+		var b1 = UnityBuiltins.parseInt(parts2[1]);
 		return a1 - b1;
 	}
 	public virtual IEnumerator  score_download (  )

@@ -25,17 +25,17 @@ public class messer_new : MonoBehaviour
 	{
 		var template = GameObject.Find("def_messer");
 		var messer = UnityEngine.Object.Instantiate(template) as GameObject;
-		messer.transform.position = new Vector3((float)-0.8080147, 14.26954f, (float)0.5051695);
+		messer.transform.position = new Vector3(-0.8080147f, 14.26954f, 0.5051695f);
 		if ( RuntimeServices.EqualityOperator(messer_choose, "messer1") )
 		{
-			messer.transform.eulerAngles = new Vector3((float)0, (float)270, (float)0);
+			messer.transform.eulerAngles = new Vector3(0, 270, 0);
 		}
 		else
 		{
-			messer.transform.eulerAngles = new Vector3((float)0, (float)90, (float)0);
+			messer.transform.eulerAngles = new Vector3(0, 90, 0);
 		}
 		messer.name = "messer";
-		var script = (messer_new)(object)messer.GetComponent(typeof(messer_new));
+		var script = (messer_new)messer.GetComponent(typeof(messer_new));
 		script.aktiv = true;
 	}
 	public virtual void  Update (  )
@@ -46,7 +46,7 @@ public class messer_new : MonoBehaviour
 			if ( Input.GetMouseButtonDown(0) && !wurf )
 			{
 				ray = Camera.main.ScreenPointToRay(Input.mousePosition);
-				klick_point = ray.origin + ray.direction * ( float )20;
+				klick_point = ray.origin + ray.direction * 20;
 				klick_point = new Vector3(klick_point.x, klick_point.y, klick_point.z);
 				audio.PlayOneShot(luft);
 				wurf = true;
@@ -72,11 +72,11 @@ public class messer_new : MonoBehaviour
 					transform.position = Vector3.MoveTowards(transform.position, klick_point, 15 * Time.deltaTime);
 					if ( RuntimeServices.EqualityOperator(messer_choose, "messer1") )
 					{
-						transform.Rotate(new Vector3((float)0, (float)0, 520 * Time.deltaTime));
+						transform.Rotate(new Vector3(0, 0, 520 * Time.deltaTime));
 					}
 					else
 					{
-						transform.Rotate(new Vector3((float)0, (float)0, -520 * Time.deltaTime));
+						transform.Rotate(new Vector3(0, 0, -520 * Time.deltaTime));
 					}
 				}
 				else
@@ -92,14 +92,14 @@ public class messer_new : MonoBehaviour
 			}
 			else
 			{
-				cam.position = Vector3.MoveTowards(cam.position, new Vector3((float)0, (float)17, (float)0), 8 * Time.deltaTime);
+				cam.position = Vector3.MoveTowards(cam.position, new Vector3(0, 17, 0), 8 * Time.deltaTime);
 			}
 			if ( daneben == isTrue  )
 			{
 				wurf = false;
 				create_messer();
 				holder.messer--;
-				cam.position = Vector3.MoveTowards(cam.position, new Vector3((float)0, (float)17, (float)0), 8 * Time.deltaTime);
+				cam.position = Vector3.MoveTowards(cam.position, new Vector3(0, 17, 0), 8 * Time.deltaTime);
 				daneben = false;
 				zielscheibe = null;
 				zielscheibe = GameObject.Find("messer_daneben");
