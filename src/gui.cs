@@ -96,7 +96,6 @@ public class gui : MonoBehaviour
 	}
 	public virtual void  OnGUI (  )
 	{
-		var isTrue = true;
 		GUI.Label(new Rect((float)Screen.width * 0.02f, (float)Screen.height * 0.01f, 500, 100), "<color=white><size=" + Screen.height * 0.04f + ">Level: " + holder.level + "</size></color>");
 		GUI.Label(new Rect((float)Screen.width * 0.02f, (float)Screen.height * 0.05f, 500, 100), "<color=white><size=" + Screen.height * 0.06f + ">Points: " + holder.points + "</size></color>");
 		GUI.Label(new Rect((float)Screen.width * 0.02f, (float)Screen.height * 0.1f, 500, 100), "<color=white><size=" + Screen.height * 0.04f + ">Level Points: " + holder.lvl_points + "</size></color>");
@@ -106,7 +105,7 @@ public class gui : MonoBehaviour
 			GUI.DrawTexture(new Rect((float)Screen.width - (float)Screen.width * 0.1f * i, 5, (float)Screen.width * 0.075f, (float)Screen.height * 0.15f), messer_tex, ScaleMode.StretchToFill, true, 0);
 			i++;
 		}
-		if ( gameover == isTrue  )
+		if ( gameover  )
 		{
 			holder.play = false;
 			gameover_style.fontSize = ( int )(0.13f * Screen.height);
@@ -137,7 +136,7 @@ public class gui : MonoBehaviour
 		if ( holder.messer < 1 && !gameover  )
 		{
 			punkte_style.fontSize = ( int )((float)Screen.height * 0.05f);
-			if ( holder.play == isTrue  )
+			if ( holder.play  )
 			{
 				holder.points += holder.lvl_points * holder.level;
 			}

@@ -43,8 +43,7 @@ public class menu_gui : MonoBehaviour
 	}
 	public virtual void  OnGUI (  )
 	{
-		var isTrue = true;
-		if ( hauptmenu == isTrue  )
+		if ( hauptmenu  )
 		{
 			if ( GUI.Button(new Rect(Screen.width / 2 - 0.3f * (float)Screen.width, Screen.height / 2 - 0.4f * (float)Screen.height, 0.6f * (float)Screen.width, 0.2f * (float)Screen.height), "New Game", button_style) )
 			{
@@ -71,7 +70,7 @@ public class menu_gui : MonoBehaviour
 				Application.Quit();
 			}
 		}
-		if ( settings == isTrue  )
+		if ( settings  )
 		{
 			GUI.Label(new Rect((float)Screen.width * 0.02f, (float)Screen.height * 0.01f, ( float )Screen.width, (float)Screen.height * 0.1f), "Name", label_style);
 			player_name = GUI.TextField(new Rect(Screen.width / 2 - 0.35f * (float)Screen.width, (float)Screen.height * 0.1f, 0.7f * (float)Screen.width, 0.08f * (float)Screen.height), player_name, 10, textbox_style);
@@ -122,14 +121,14 @@ public class menu_gui : MonoBehaviour
 				Application.LoadLevel("hauptmenu");
 			}
 		}
-		if ( highscore == isTrue  )
+		if ( highscore  )
 		{
 			string txt_score = null;
 			string whole_txt = null;
 			var scorelist_down = new UnityScript.Lang.Array();
 			GUIStyle type = null;
 			type = toggle_style;
-			if ( glob_toggle == isTrue  )
+			if ( glob_toggle  )
 			{
 				type = toggle_style_aktiv;
 			}
@@ -149,7 +148,7 @@ public class menu_gui : MonoBehaviour
 				GUI.Label(new Rect(Screen.width / 2 - (float)Screen.width * 0.4f, (float)Screen.height * 0.1f, (float)Screen.width * 0.8f, (float)Screen.height * 0.65f), whole_txt, content_style);
 			}
 			type = toggle_style;
-			if ( lok_toggle == isTrue  )
+			if ( lok_toggle  )
 			{
 				type = toggle_style_aktiv;
 			}

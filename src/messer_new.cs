@@ -40,8 +40,7 @@ public class messer_new : MonoBehaviour
 	}
 	public virtual void  Update (  )
 	{
-		var isTrue = true;
-		if ( holder.play == isTrue && aktiv == isTrue  )
+		if ( holder.play && aktiv  )
 		{
 			if ( Input.GetMouseButtonDown(0) && !wurf )
 			{
@@ -53,7 +52,7 @@ public class messer_new : MonoBehaviour
 			}
 			GameObject messer = null;
 			GameObject zielscheibe = null;
-			if ( wurf == isTrue  )
+			if ( wurf  )
 			{
 				var x = Mathf.Lerp(cam.position.x, transform.position.x, Time.deltaTime * 5);
 				var z1 = cam.position;
@@ -94,7 +93,7 @@ public class messer_new : MonoBehaviour
 			{
 				cam.position = Vector3.MoveTowards(cam.position, new Vector3(0, 17, 0), 8 * Time.deltaTime);
 			}
-			if ( daneben == isTrue  )
+			if ( daneben  )
 			{
 				wurf = false;
 				create_messer();
