@@ -50,8 +50,8 @@ public class messer_new : MonoBehaviour
 				audio.PlayOneShot(luft);
 				wurf = true;
 			}
-			GameObject messer = null;
 			GameObject zielscheibe = null;
+			GameObject messer_daneben = null;
 			if ( wurf  )
 			{
 				var x = Mathf.Lerp(cam.position.x, transform.position.x, Time.deltaTime * 5);
@@ -80,9 +80,8 @@ public class messer_new : MonoBehaviour
 				}
 				else
 				{
-					messer = null;
-					messer = GameObject.Find("zielscheibe");
-					transform.parent = messer.transform;
+					zielscheibe = GameObject.Find("zielscheibe");
+					transform.parent = zielscheibe.transform;
 					wurf = false;
 					create_messer();
 					holder.messer--;
@@ -100,9 +99,8 @@ public class messer_new : MonoBehaviour
 				holder.messer--;
 				cam.position = Vector3.MoveTowards(cam.position, new Vector3(0, 17, 0), 8 * Time.deltaTime);
 				daneben = false;
-				zielscheibe = null;
-				zielscheibe = GameObject.Find("messer_daneben");
-				UnityEngine.Object.Destroy(zielscheibe);
+				messer_daneben = GameObject.Find("messer_daneben");
+				UnityEngine.Object.Destroy(messer_daneben);
 			}
 		}
 	}
