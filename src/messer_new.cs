@@ -55,17 +55,17 @@ public class messer_new : MonoBehaviour
 			if ( wurf  )
 			{
 				var x = Mathf.Lerp(cam.position.x, transform.position.x, Time.deltaTime * 5);
-				var z1 = cam.position;
-				z1.x = x;
-				cam.position = z1;
+				var cam_pos = cam.position;
+				cam_pos.x = x;
+				cam.position = cam_pos;
 				var y = Mathf.Lerp(cam.position.y, transform.position.y + 3, Time.deltaTime * 5);
-				var z4 = cam.position;
-				z4.y = y;
-				cam.position = z4;
+				cam_pos = cam.position;
+				cam_pos.y = y;
+				cam.position = cam_pos;
 				var z = Mathf.Lerp(cam.position.z, transform.position.z, Time.deltaTime * 5);
-				var z7 = cam.position;
-				z7.z = z;
-				cam.position = z7;
+				cam_pos = cam.position;
+				cam_pos.z = z;
+				cam.position = cam_pos;
 				if ( transform.position.y > 1.5f )
 				{
 					transform.position = Vector3.MoveTowards(transform.position, klick_point, 15 * Time.deltaTime);
