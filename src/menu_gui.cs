@@ -77,21 +77,21 @@ public class menu_gui : MonoBehaviour
 			GUI.Label(new Rect((float)Screen.width * 0.02f, (float)Screen.height * 0.2f, ( float )Screen.width, (float)Screen.height * 0.1f), "Weapon", label_style);
 			GameObject messer1 = null;
 			GameObject messer2 = null;
-			GameObject s1 = null;
-			GameObject s2 = null;
+			GameObject messer1_box = null;
+			GameObject messer2_box = null;
 			messer1 = GameObject.Find("messer1");
 			messer2 = GameObject.Find("messer2");
-			s1 = GameObject.Find("messer1_box");
-			s2 = GameObject.Find("messer2_box");
+			messer1_box = GameObject.Find("messer1_box");
+			messer2_box = GameObject.Find("messer2_box");
 			messer1.renderer.enabled = true;
 			messer2.renderer.enabled = true;
 			if ( messer_choose == "messer1" )
 			{
-				s1.renderer.enabled = true;
+				messer1_box.renderer.enabled = true;
 			}
 			if ( messer_choose == "messer2" )
 			{
-				s2.renderer.enabled = true;
+				messer2_box.renderer.enabled = true;
 			}
 			if ( Input.GetMouseButtonDown(0) )
 			{
@@ -102,14 +102,14 @@ public class menu_gui : MonoBehaviour
 					if ( hit.collider.name == "messer1" )
 					{
 						messer_choose = "messer1";
-						s1.renderer.enabled = true;
-						s2.renderer.enabled = false;
+						messer1_box.renderer.enabled = true;
+						messer2_box.renderer.enabled = false;
 					}
 					if ( hit.collider.name == "messer2" )
 					{
 						messer_choose = "messer2";
-						s2.renderer.enabled = true;
-						s1.renderer.enabled = false;
+						messer2_box.renderer.enabled = true;
+						messer1_box.renderer.enabled = false;
 					}
 				}
 			}
